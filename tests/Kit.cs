@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -25,5 +26,26 @@ public abstract class SceneTest : IDisposable
 		var t = g.AddComponent<GUITexture>();
 		t.pixelInset = new Rect(x, y, w, h);
 		return t;
+	}
+
+	/// <summary>An Animation on the object holding these clips, each 1 s long.</summary>
+	protected static Animation Clips(GameObject g, params string[] names)
+	{
+		var a = g.GetComponent<Animation>() ?? g.AddComponent<Animation>();
+		foreach (string n in names) Host.AddClip(a, n);
+		return a;
+	}
+
+	/// <summary>A script's own field, whatever its access, as a scene or the script itself sets it.</summary>
+	protected static T Field<T>(object o, string name) => (T) Find(o, name).GetValue(o);
+	protected static void SetField(object o, string name, object value) => Find(o, name).SetValue(o, value);
+	static FieldInfo Find(object o, string name)
+	{
+		for (Type t = o.GetType(); t != null; t = t.BaseType)
+		{
+			FieldInfo f = t.GetField(name, BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic);
+			if (f != null) return f;
+		}
+		throw new MissingFieldException(o.GetType().Name, name);
 	}
 }
