@@ -256,7 +256,7 @@ public class Monster_ZombieDog : MonoBehaviour{
 			state = DIE;
 			
 			if(event_flag)
-			target.gameObject.SendMessage("SetEvent", 1);
+			target.parent.gameObject.SendMessage("SetEvent", 1);
 			
 			
 			hp = 0;
