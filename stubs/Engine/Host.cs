@@ -22,7 +22,8 @@ namespace UnityEngine
 			PlayerPrefs.ints.Clear();
 			Application.levelAsked = null; Application.urlOpened = null; Application.quitAsked = false;
 			Application.platform = RuntimePlatform.WindowsPlayer;
-			Screen.width = 480; Screen.height = 320;
+			Screen.width = 480; Screen.height = 320; Screen.orientation = ScreenOrientation.LandscapeLeft;
+			Input.deviceOrientation = DeviceOrientation.Unknown;
 			Debug.lines.Clear(); GUI.labels.Clear();
 			iPhoneUtils.vibrations = 0;
 			Random.rng = new System.Random(1);
@@ -40,6 +41,7 @@ namespace UnityEngine
 		{
 			if (Application.levelAsked != null) return;
 			GUI.labels.Clear();
+			Scene.frame++;
 			Time.scaledDelta = dt * Time.timeScale;
 			Time.time += Time.scaledDelta;
 			foreach (MonoBehaviour b in Scene.Behaviours().Where(b => !b.started))

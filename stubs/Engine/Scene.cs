@@ -24,6 +24,7 @@ namespace UnityEngine
 		internal bool done;
 		internal object waitingOn;
 		internal float resumeAt;
+		internal int frame;
 	}
 
 	internal static class Scene
@@ -31,6 +32,7 @@ namespace UnityEngine
 		internal static List<GameObject> objects = new List<GameObject>();
 		internal static List<(Object target, float at)> destroyQueue = new List<(Object, float)>();
 		internal static List<Coroutine> coroutines = new List<Coroutine>();
+		internal static int frame;
 		static readonly Dictionary<(Type, string), MethodInfo[]> methodCache = new Dictionary<(Type, string), MethodInfo[]>();
 
 		internal static IEnumerable<GameObject> Live() => objects.Where(g => g.live).ToList();
@@ -85,7 +87,7 @@ namespace UnityEngine
 
 		internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
 		{
-			var co = new Coroutine { owner = owner, routine = routine };
+			var co = new Coroutine { owner = owner, routine = routine, frame = frame };
 			Step(co);
 			if (!co.done) coroutines.Add(co);
 			return co;
@@ -108,7 +110,7 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToList())
 			{
 				if (co.done || !co.owner || !co.owner.gameObject.activeInHierarchy) { co.done = true; continue; }
-				if (Ready(co)) Step(co);
+				if (Ready(co) && (co.frame != frame || co.waitingOn != null)) Step(co); // yield null: the next frame
 			}
 			coroutines.RemoveAll(co => co.done);
 		}
