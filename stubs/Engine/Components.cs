@@ -53,10 +53,8 @@ namespace UnityEngine
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
-		public Vector3 angularVelocity;
 		public float mass = 1;
 		public bool useGravity = true;
-		public bool isKinematic;
 
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
@@ -66,7 +64,6 @@ namespace UnityEngine
 
 		internal void FixedStep(float dt)
 		{
-			if (isKinematic) return;
 			if (useGravity) velocity += Physics.gravity * dt;
 			transform.position += velocity * dt;
 		}
@@ -187,7 +184,6 @@ namespace UnityEngine
 		public float volume = 1;
 		public float pitch = 1;
 		public bool loop;
-		public bool playOnAwake = true;
 		internal List<AudioClip> played = new List<AudioClip>();
 		float playingUntil = -1;
 
@@ -229,12 +225,10 @@ namespace UnityEngine
 		internal override void OnCopied() { own = own?.Copy(); }
 	}
 	public class MeshRenderer : Renderer { }
-	public class SkinnedMeshRenderer : Renderer { }
 
 	public class ParticleEmitter : Component
 	{
 		public bool emit = true;
-		public float minEmission = 50, maxEmission = 50;
 	}
 
 	public class Camera : Behaviour
@@ -256,7 +250,6 @@ namespace UnityEngine
 
 	public class GUITexture : GUIElement
 	{
-		public Texture texture;
 		public Color color = new Color(0.5f, 0.5f, 0.5f, 0.5f);
 		public Rect pixelInset;
 	}

@@ -98,7 +98,7 @@ namespace UnityEngine
 		public static void Axis(string name, float value) => Input.axes[name] = value;
 		public static void Touches(params Touch[] touches) => Input.touches = touches;
 		public static Touch Touch(int fingerId, float x, float y, TouchPhase phase = TouchPhase.Began) =>
-			new Touch { fingerId = fingerId, position = new Vector2(x, y), phase = phase, tapCount = 1 };
+			new Touch { fingerId = fingerId, position = new Vector2(x, y), phase = phase };
 		public static DeviceOrientation deviceOrientation { set => Input.deviceOrientation = value; }
 		public static RuntimePlatform platform { set => Application.platform = value; }
 		public static void SetScreen(int width, int height) { Screen.width = width; Screen.height = height; }

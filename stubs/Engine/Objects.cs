@@ -5,7 +5,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using System.Reflection;
 
 namespace UnityEngine
 {
@@ -49,7 +48,6 @@ namespace UnityEngine
 		internal bool prefab;
 		bool activeSelf = true;
 		public string tag = "Untagged";
-		public int layer;
 		public Transform transform { get; private set; }
 
 		public GameObject(string name) : this(name, false) { }
@@ -65,7 +63,6 @@ namespace UnityEngine
 
 		/// <summary>The object's own flag; an object is live when it and all its parents are active.</summary>
 		public bool active { get => activeSelf; set => activeSelf = value; }
-		public void SetActiveRecursively(bool state) { activeSelf = state; foreach (Transform t in transform) t.gameObject.SetActiveRecursively(state); }
 		internal bool activeInHierarchy => activeSelf && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 		internal bool inScene => !destroyed && !transform.root.gameObject.prefab;
 		internal bool live => inScene && activeInHierarchy;
@@ -151,7 +148,6 @@ namespace UnityEngine
 		internal bool started;
 		public Coroutine StartCoroutine(IEnumerator routine) => Scene.StartCoroutine(this, routine);
 		public Coroutine StartCoroutine_Auto(IEnumerator routine) => StartCoroutine(routine);
-		public void StopAllCoroutines() => Scene.coroutines.RemoveAll(c => c.owner == this);
 		public static void print(object message) => Debug.Log(message);
 	}
 
@@ -191,9 +187,7 @@ namespace UnityEngine
 			set => localRotation = parent == null ? value : Quaternion.Inverse(parent.rotation) * value;
 		}
 		public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-		public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
 		public Vector3 forward { get => rotation * Vector3.forward; set => rotation = Quaternion.LookRotation(value); }
-		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
 
 		Vector3 scale => parent == null ? localScale : Vector3.Scale(parent.scale, localScale);
@@ -205,7 +199,6 @@ namespace UnityEngine
 		}
 		public Vector3 TransformDirection(Vector3 d) => rotation * d;
 		public Vector3 TransformDirection(float x, float y, float z) => TransformDirection(new Vector3(x, y, z));
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
 		public void Rotate(Vector3 eulers, Space relativeTo = Space.Self)
 		{

@@ -26,15 +26,13 @@ namespace UnityEngine
 
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 	public enum DeviceOrientation { Unknown, Portrait, PortraitUpsideDown, LandscapeLeft, LandscapeRight, FaceUp, FaceDown }
-	public enum KeyCode { None = 0, Space = 32, Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9 }
+	public enum KeyCode { None = 0, Alpha1 = 49, Alpha2, Alpha3 }
 
 	public struct Touch
 	{
 		public int fingerId { get; internal set; }
 		public Vector2 position { get; internal set; }
-		public Vector2 deltaPosition { get; internal set; }
 		public TouchPhase phase { get; internal set; }
-		public int tapCount { get; internal set; }
 	}
 
 	public static class Input
@@ -43,13 +41,11 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
 		public static Vector3 mousePosition { get; internal set; }
 		public static Touch[] touches { get; internal set; } = new Touch[0];
-		public static int touchCount => touches.Length;
 		public static DeviceOrientation deviceOrientation { get; internal set; }
 
 		public static bool GetButton(string name) => held.Contains(name);
 		public static bool GetButtonDown(string name) => down.Contains(name);
 		public static bool GetButtonUp(string name) => up.Contains(name);
-		public static bool GetKey(KeyCode key) => held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => down.Contains(key);
 		public static bool GetKeyUp(KeyCode key) => up.Contains(key);
 		public static bool GetMouseButton(int button) => held.Contains(button);
@@ -64,10 +60,9 @@ namespace UnityEngine
 		internal static readonly Dictionary<string, int> ints = new Dictionary<string, int>();
 		public static int GetInt(string key, int defaultValue = 0) => ints.TryGetValue(key, out int v) ? v : defaultValue;
 		public static void SetInt(string key, int value) => ints[key] = value;
-		public static bool HasKey(string key) => ints.ContainsKey(key);
 	}
 
-	public enum RuntimePlatform { OSXEditor = 0, OSXPlayer = 1, WindowsPlayer = 2, WindowsEditor = 7, IPhonePlayer = 8, Android = 11 }
+	public enum RuntimePlatform { OSXEditor = 0, WindowsPlayer = 2, IPhonePlayer = 8, Android = 11 }
 
 	public static class Application
 	{

@@ -119,7 +119,7 @@ namespace UnityEngine
 		internal static Transform Copy(Transform source, Dictionary<Object, Object> map)
 		{
 			GameObject src = source.gameObject;
-			var copy = new GameObject(src.name, true) { tag = src.tag, layer = src.layer, active = src.active };
+			var copy = new GameObject(src.name, true) { tag = src.tag, active = src.active };
 			map[src] = copy;
 			map[source] = copy.transform;
 			copy.transform.localPosition = source.localPosition;
