@@ -7,7 +7,8 @@ using UnityEngine;
 [RequireComponent (typeof (GUITexture))]
 public class InfoTexture : MonoBehaviour
 {
-	// The tap that opened the panel is not taken as the tap that closes it.
+	// The tap that opened the panel is not taken as the tap that closes it. Taps are read after
+	// every Update, so the tap that closes it has passed the dragon, paused, before it resumes.
 	bool shown_this_frame;
 
 	public void SetInfoTexture (bool flag)
@@ -16,7 +17,7 @@ public class InfoTexture : MonoBehaviour
 		shown_this_frame = flag;
 	}
 
-	public void Update ()
+	public void LateUpdate ()
 	{
 		if (shown_this_frame)
 			shown_this_frame = false;

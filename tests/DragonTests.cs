@@ -195,10 +195,10 @@ public class DragonTests : SceneTest
 	[Fact]
 	public void Tap_on_ui_frame_pauses_and_shows_info_tap_on_panel_resumes()
 	{
-		Dragon();
-		var info = Button("Info", 200, 100, 80, 80, "Info");
+		var info = Button("Info", 0, 0, 480, 320, "Info");
 		info.gameObject.AddComponent<InfoTexture>();
 		info.enabled = false;
+		Dragon();
 		Host.Frame();
 		Host.Click(10, 300);
 		Host.Frame();
@@ -207,7 +207,7 @@ public class DragonTests : SceneTest
 		Hold(0, 50, 75);
 		Host.Run(1);
 		Assert.Equal(0, d.transform.position.z);
-		Host.Click(240, 140);
+		Host.Click(10, 300);
 		Host.Frame();
 		Assert.False(info.enabled || d.info_flag);
 		Assert.Equal(1, Time.timeScale);
