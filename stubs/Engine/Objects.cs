@@ -37,7 +37,6 @@ namespace UnityEngine
 			Scene.Join(copy);
 			return map[original];
 		}
-		public static Object Instantiate(Object original) => Instantiate(original, ((original as Component)?.gameObject ?? (GameObject) original).transform.position, ((original as Component)?.gameObject ?? (GameObject) original).transform.rotation);
 
 		internal Object Clone() => (Object) MemberwiseClone();
 	}
@@ -97,11 +96,10 @@ namespace UnityEngine
 		/// <summary>By name among live objects, or by path from the root ("/A/b/c") or from any root ("A/b").</summary>
 		public static GameObject Find(string name)
 		{
-			var roots = Scene.Live().Where(g => g.transform.parent == null);
 			if (name.Contains('/'))
 			{
 				string[] parts = name.TrimStart('/').Split(new[] { '/' }, 2);
-				foreach (GameObject g in roots.Where(g => g.name == parts[0]))
+				foreach (GameObject g in Scene.Live().Where(g => g.transform.parent == null && g.name == parts[0]))
 				{
 					Transform t = parts.Length == 1 ? g.transform : g.transform.Find(parts[1]);
 					if (t != null && t.gameObject.live) return t.gameObject;

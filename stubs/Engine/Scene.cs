@@ -48,12 +48,20 @@ namespace UnityEngine
 			return methodCache[(type, name)] = list.ToArray();
 		}
 
-		/// <summary>Calls a parameterless message; an IEnumerator result runs as a coroutine.</summary>
+		/// <summary>Calls a parameterless message.</summary>
 		internal static void Call(Component c, string name)
 		{
 			MethodInfo m = Methods(c.GetType(), name).FirstOrDefault(x => x.GetParameters().Length == 0);
-			if (m == null) return;
-			if (m.Invoke(c, null) is IEnumerator e && c is MonoBehaviour mb) StartCoroutine(mb, e);
+			if (m != null) Invoke(c, m, null);
+		}
+
+		/// <summary>Runs a script's method with the exception it throws; an IEnumerator result runs as a coroutine.</summary>
+		static void Invoke(Component c, MethodInfo m, object[] args)
+		{
+			object result;
+			try { result = m.Invoke(c, args); }
+			catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
+			if (result is IEnumerator routine && c is MonoBehaviour mb) StartCoroutine(mb, routine);
 		}
 
 		internal static void Awaken(Component c)
@@ -77,10 +85,7 @@ namespace UnityEngine
 					Type p = m.GetParameters()[0].ParameterType;
 					args = new[] { value is IConvertible && p.IsPrimitive && !p.IsInstanceOfType(value) ? Convert.ChangeType(value, p) : value };
 				}
-				object result;
-				try { result = m.Invoke(c, args); }
-				catch (TargetInvocationException e) { System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e.InnerException).Throw(); throw; }
-				if (result is IEnumerator e2 && c is MonoBehaviour mb) StartCoroutine(mb, e2);
+				Invoke(c, m, args);
 			}
 			if (!received) Debug.LogError("SendMessage " + name + " has no receiver!");
 		}
