@@ -243,6 +243,8 @@ public class DragonController : MonoBehaviour
 		//最大攻击
 		SetMasterAttck_fire() ;
 		
+		SetMasterSpeed();
+		
 		if(Game_State>0)
 		{
 				//等级
@@ -1567,6 +1569,8 @@ public class DragonController : MonoBehaviour
 	public virtual void Setdragon_ground_only_flag(bool flag)
 	{
 		dragon_ground_only_flag = flag ;
+		button_fly_up.enabled = !flag ;
+		button_fly_down.enabled = !flag ;
 	}
 	
 	public virtual IEnumerator UpStair()

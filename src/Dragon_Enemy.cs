@@ -116,6 +116,8 @@ public class Dragon_Enemy : MonoBehaviour
             {
                 fire_flag = true;
                 fire_time = Time.time;
+                if (particle_fire)
+                    particle_fire.gameObject.particleEmitter.emit = true;
                 if (sound_dragon_fire)
                     audio.PlayOneShot(sound_dragon_fire);
             }
@@ -126,6 +128,8 @@ public class Dragon_Enemy : MonoBehaviour
             {
                 fire_flag = false;
                 fire_time = Time.time;
+                if (particle_fire)
+                    particle_fire.gameObject.particleEmitter.emit = false;
             }
 
         }

@@ -216,7 +216,7 @@ public class FatHeroController : MonoBehaviour
 							if (sword_on && button_attack.HitTest (touch.position)) {
 								attackFlag = true;
 								button_attack_fingerID = touch.fingerId;
-							} else if (button_jump.HitTest (touch.position)) {
+							} else if (jump_on && button_jump.HitTest (touch.position)) {
 								canJump = true;
 								button_jump_fingerID = touch.fingerId;
 							} else if (shield_on && button_guard.HitTest (touch.position)) {

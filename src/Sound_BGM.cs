@@ -18,6 +18,7 @@ public class Sound_BGM : MonoBehaviour{
 	
 	public virtual void SetAudioClip (int number, bool loop ) {
 		audio.clip = sound_bgm[number];
+		audio.loop = loop;
 		audio.Play();
 	}
 	

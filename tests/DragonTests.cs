@@ -190,6 +190,12 @@ public class DragonTests : SceneTest
 		Assert.Equal((50f, 63f, 520f, 360f), (d.damage, Particle_Collider.damage, d.hp_total, d.mp_total));
 		Assert.Equal(1.01f, d.speed, 4);
 		Assert.Equal((0, 1, 1, 1, 1, 1), (Pref("LEVEL_POINT"), Pref("ATTACK_LEVEL"), Pref("FIRE_LEVEL"), Pref("HP_LEVEL"), Pref("MP_LEVEL"), Pref("MOVE_LEVEL")));
+		Host.Reset();
+		PlayerPrefs.SetInt("MOVE_LEVEL", 1);
+		Dragon();
+		d.speed = 2;
+		Host.Frame();
+		Assert.Equal(2.01f, d.speed, 4);
 	}
 
 	[Fact]
@@ -231,6 +237,9 @@ public class DragonTests : SceneTest
 		Assert.Equal(2, Host.Played(d.audio).Count);
 		Make("Zone").AddComponent<Event_Cube>().SendMessage("OnTriggerEnter", d.collider);
 		Assert.False(d.dragon_ground_only_flag);
+		Hold(0, 420, 170);
+		Host.Run(3.5f);
+		Assert.False(d.Getdragon_ground());
 		Make("Down").AddComponent<DownStairMove>().SendMessage("OnTriggerEnter", d.collider);
 		Assert.Equal((1, 1), ((int) Host.LevelAsked, Pref("DOWNSTAIR")));
 

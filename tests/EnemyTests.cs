@@ -152,6 +152,7 @@ public class EnemyTests : SceneTest
 		e.sub_camera = Make("Sub").AddComponent<Camera>().gameObject;
 		e.main_camera.camera.enabled = false;
 		e.sound_dragon_fire = Host.Clip("fire");
+		var flame = e.particle_fire = Make("Flame").AddComponent<ParticleEmitter>();
 		e.speed = 5;
 		e.damage = 25;
 		FatHeroController.key_flag = true;
@@ -166,8 +167,9 @@ public class EnemyTests : SceneTest
 		Assert.InRange(e.transform.position.z, 1.1f, 1.3f);
 		int Fires() => Host.Played(e.audio).Count(c => c.name == "fire");
 		Assert.Equal(1, Fires());
-		Host.Run(4);
+		bool[] shown = Enumerable.Range(0, 40).Select(i => { Host.Run(0.1f); return flame.emit; }).ToArray();
 		Assert.Equal(2, Fires());
+		Assert.True(shown.Contains(true) && shown.Contains(false));
 		e.watchDistance = 99;
 		hero.transform.position += new Vector3(0, 0, 50);
 		Host.Run(2);

@@ -81,6 +81,10 @@ public class HeroTests : SceneTest
 		Assert.InRange(h.transform.position.x - p.x, 2.3f, 2.6f);
 		Assert.Equal(1, h.transform.forward.x, 3);
 		Host.Touches(Host.Touch(3, 360, 210));
+		Host.Run(0.4f);
+		Assert.Equal(0, h.transform.position.y);
+		h.SendMessage("SetJump_ON");
+		Host.Touches(Host.Touch(4, 360, 210));
 		Host.Run(0.3f);
 		Assert.Equal(0, h.transform.position.y);
 		Host.Run(0.06f);

@@ -255,7 +255,7 @@ public class SceneFlowTests : SceneTest
 		bgm.AddComponent<Sound_BGM>().sound_bgm = clips;
 		var zone = Make("Zone").AddComponent<BGM_Play_0>();
 		Host.Frame();
-		Assert.Same(clips[0], audio.clip);
+		Assert.True(audio.loop && audio.clip == clips[0]);
 		bgm.SendMessage("SetAudioLoop", true);
 		bgm.SendMessage("SetAudioClip", 3);
 		Assert.True(audio.loop && audio.isPlaying && audio.clip == clips[3]);
