@@ -10,7 +10,6 @@ public class DragonTests : SceneTest
 	ParticleEmitter flame, rest;
 
 	static void Hold(int id, float x, float y) => Host.Touches(Host.Touch(id, x, y));
-	static int Pref(string key) => PlayerPrefs.GetInt(key);
 	bool Playing(string clip) => anim.IsPlaying(clip);
 
 	/// <summary>A dragon stage under IPhonePlayer: stick at (0,0,100,100), buttons attack, fire, rest, fly up, fly down

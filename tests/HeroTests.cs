@@ -8,7 +8,6 @@ public class HeroTests : SceneTest
 
 	static ParticleEmitter Fx(string name, bool prefab = false) => (prefab ? Host.Prefab(name) : Make(name)).AddComponent<ParticleEmitter>();
 	static void Prefs(params (string key, int value)[] prefs) { foreach (var p in prefs) PlayerPrefs.SetInt(p.key, p.value); }
-	static int Pref(string key) => PlayerPrefs.GetInt(key);
 
 	/// <summary>The hero's scene at a stage: sticks, camera pivot, buttons, HP bar, hands, effects; its Start runs in one frame.</summary>
 	static FatHeroController Hero(int stage)

@@ -36,6 +36,8 @@ public abstract class SceneTest : IDisposable
 		return a;
 	}
 
+	protected static int Pref(string key) => PlayerPrefs.GetInt(key);
+
 	/// <summary>A script's own field, whatever its access, as a scene or the script itself sets it.</summary>
 	protected static T Field<T>(object o, string name) => (T) Find(o, name).GetValue(o);
 	protected static void SetField(object o, string name, object value) => Find(o, name).SetValue(o, value);

@@ -149,14 +149,14 @@ public class SceneFlowTests : SceneTest
 		Assert.True(s.animation.IsPlaying("fly start"));
 		Host.Run(3);
 		Assert.True(s.animation.IsPlaying("Idle"));
-		Assert.Equal(2, PlayerPrefs.GetInt("SELLECT_DRAGON"));
+		Assert.Equal(2, Pref("SELLECT_DRAGON"));
 		Host.Run(3);
 		Assert.Equal("Dragon_Main", Host.LevelAsked);
 
 		Tap(Chooser().back);
 		Host.Run(2.1f);
 		Assert.Equal("Dragon_Main", Host.LevelAsked);
-		Assert.Equal(0, PlayerPrefs.GetInt("SELLECT_DRAGON"));
+		Assert.Equal(0, Pref("SELLECT_DRAGON"));
 	}
 
 	[Fact]
@@ -238,7 +238,7 @@ public class SceneFlowTests : SceneTest
 		Assert.Empty(Host.Played(audio));
 		portal.SendMessage("OnTriggerEnter", hero.collider);
 		Assert.Equal(new[] { portal.sound_portal }, Host.Played(audio));
-		Assert.Equal(420, PlayerPrefs.GetInt("MASTER_HP"));
+		Assert.Equal(420, Pref("MASTER_HP"));
 		Host.Run(1.9f);
 		Assert.Null(Host.LevelAsked);
 		Assert.True(fade.guiTexture.color.a > 0.9f);
