@@ -1018,6 +1018,8 @@ public class DragonController : MonoBehaviour
 			fly_up_down_flag = false ;
 			
 			sleep_flag = false ;
+			if(particle_fire) particle_fire.gameObject.particleEmitter.emit=false ;
+			if(particle_sleep) particle_sleep.gameObject.particleEmitter.emit=false ;
 			
 			fly_up_flag = false ;
 			fly_down_flag = false ;
@@ -1601,8 +1603,8 @@ public class DragonController : MonoBehaviour
 		
 		DownStairFlag(1) ;
 		
-		 // Loads index play_stair-1 at once, with no fade.
-		 Application.LoadLevel (play_stair-1 );	
+		 // Loads the stage below, index play_stair+1 (stage n is index n+2), at once, with no fade.
+		 Application.LoadLevel (play_stair+1 );	
 	}
 	
 	//낮은 계단으로 내려오는 용 에니메이션 

@@ -337,9 +337,10 @@ public class Dragon_Enemy : MonoBehaviour
 
         if(sound_dragon_attack) audio.PlayOneShot(sound_dragon_attack);
 
-        // Damage lands 0.8 s after the clip starts, and only if the target is still in range, so
-        // stepping away avoids it.
+        // Damage lands 0.8 s after the clip starts, and only if the dragon still lives and the
+        // target is still in range, so stepping away avoids it.
         yield return new WaitForSeconds( 0.8f);
+        if (state == 5) yield break;
 
 
         // cal offset after 0.8 second ;; 

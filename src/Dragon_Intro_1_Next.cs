@@ -23,9 +23,8 @@ public class Dragon_Intro_1_Next : MonoBehaviour
         bool tmp = true;
         if( guiTexture.enabled == tmp)
         {
-            // HitTest checks only the cursor position, and every frame over the button starts
-            // another MoveMain.
-            if( guiTexture.HitTest( Input.mousePosition ) )
+            // A click released on the button starts MoveMain.
+            if( Input.GetMouseButtonUp(0) && guiTexture.HitTest( Input.mousePosition ) )
                 StartCoroutine(MoveMain());
         }
 

@@ -158,7 +158,7 @@ public class Monster_ZombieDog : MonoBehaviour{
             // move.
             if (characterController)
             {
-				  characterController.SimpleMove(moveDirection * Time.deltaTime * speed);
+				  characterController.SimpleMove(direction * speed);
             }
 
             // MY CODE END!!
@@ -208,6 +208,8 @@ public class Monster_ZombieDog : MonoBehaviour{
 			animation.PlayQueued ("attack-02", QueueMode.PlayNow);
 			yield return new WaitForSeconds (1);	
 		}
+		if (state == DIE)
+			yield break;
         
         if(sound_attack)
         	audio.PlayOneShot(sound_attack);

@@ -14,8 +14,8 @@ public class NoiseMove : MonoBehaviour {
     
     // Update is called once per frame
     void Update () {
-        Vector3 offset = new Vector3(0.5f, 0.5f, 0.5f);
-        // A moveSize of (2,4,0) gives an offset of (1,2,0).
+        Vector3 offset = new Vector3(Random.value, Random.value, Random.value);
+        // A moveSize of (2,4,0) gives a new offset each frame between (0,0,0) and (2,4,0).
         offset = Vector3.Scale(moveSize, offset);
         transform.localPosition = offset + basePosition;
     }

@@ -148,7 +148,7 @@ public class Seleton_Archer_Recall : MonoBehaviour {
 			// This is reset every frame, so the downward push stays a constant -10 * deltaTime.
 			verticalSpeed -= 10 * Time.deltaTime;
 			Vector3 forward = transform.TransformDirection(Vector3.forward)+ new Vector3(0, verticalSpeed, 0);
-			if(characterController)characterController.SimpleMove(forward * Time.deltaTime * speed);
+			if(characterController)characterController.SimpleMove(direction * speed);
 			offset = transform.position-target.position;
 			// Leaving the loop in attack range hands over to Attack. Leaving it beyond
 			// watchDistance goes back to Idle.
@@ -176,6 +176,7 @@ public class Seleton_Archer_Recall : MonoBehaviour {
 		if(sound_attack)audio.PlayOneShot(sound_attack);	
 		
 		yield return new WaitForSeconds(0.8f);
+		if(state==5) yield break;
 		
 		// The aim is recomputed after the wait because the target may have moved.
 		Vector3 relative = transform.InverseTransformPoint( target.position );

@@ -182,7 +182,7 @@ public class Skeleton_Archer : MonoBehaviour
 						
 			// The controller is only assigned by Main; without it the enemy turns but does not
 			// walk.
-			if(characterController) characterController.SimpleMove(forward*Time.deltaTime*speed);
+			if(characterController) characterController.SimpleMove(direction*speed);
 			
 			Vector3 offset = transform.position - target.position;			
 				
@@ -224,6 +224,7 @@ public class Skeleton_Archer : MonoBehaviour
 	    if (sound_attack) audio.PlayOneShot(sound_attack);
 	    
 		yield return new WaitForSeconds(0.8f);	
+		if(state == 5) yield break;
 		
 		// Snaps fully toward the target before firing, unlike the capped turn used while walking.
 		Vector3 relative = transform.InverseTransformPoint(target.position);

@@ -135,7 +135,7 @@ public class Skeleton_Axeman : MonoBehaviour
             Vector3 forward = transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
             // Without a controller the enemy turns but does not walk.
             if (characterController)
-                characterController.SimpleMove(forward * Time.deltaTime * speed);
+                characterController.SimpleMove(direction * speed);
             Vector3 offset = transform.position - target.position;
             if (offset.magnitude < attackDistance)
                 break;
@@ -173,6 +173,7 @@ public class Skeleton_Axeman : MonoBehaviour
         // Damage lands only if the player is still in reach after 0.8 s, so stepping back avoids
         // the hit.
         yield return new WaitForSeconds(0.8f);
+        if (state == 5) yield break;
         offset = transform.position - target.position;
         if (offset.magnitude <= attackDistance)
         {

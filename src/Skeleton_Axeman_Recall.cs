@@ -219,7 +219,7 @@ using System.Collections;
 
 			var forward = (transform.TransformDirection(Vector3.forward)+new Vector3(0, verticalSpeed, 0));
  			if (characterController)
-				characterController.SimpleMove(forward * Time.deltaTime * speed);
+				characterController.SimpleMove(direction * speed);
  			
 			offset = transform.position - target.position;
 			
@@ -279,6 +279,7 @@ using System.Collections;
 		// The hit lands 0.8 s after the swing starts, and only if the target is still within
 		// attackDistance.
 		yield return new WaitForSeconds(0.8f);
+		if(state == 5) yield break;
 		
 		offset = transform.position - target.position;
 		if(offset.magnitude <= attackDistance){

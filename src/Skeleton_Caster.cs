@@ -159,7 +159,7 @@ public class Skeleton_Caster : MonoBehaviour
 			Vector3 forward = base.transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
 			if (this.characterController)
 			{
-				this.characterController.SimpleMove(forward * Time.deltaTime * this.speed);
+				this.characterController.SimpleMove(direction * this.speed);
 			}
 			Vector3 offset = base.transform.position - this.target.position;
 			// Stops walking once inside attack range or beyond watch range.
@@ -202,6 +202,10 @@ public class Skeleton_Caster : MonoBehaviour
 				// target stood when the cast began.
 				Vector3 direction = (this.target.position - this.magic_position.transform.position).normalized;
 				yield return new WaitForSeconds(0.8f);
+				if (this.state == 5)
+				{
+					yield break;
+				}
 				GameObject magic_object = ((GameObject)UnityEngine.Object.Instantiate(this.magic, this.magic_position.transform.position, base.transform.rotation));
 				magic_object.rigidbody.AddForce(direction * 300);
 				magic_object.SendMessage("SetDamage", this.damage);

@@ -214,8 +214,8 @@ public class Skeleton_Caster_Recall : MonoBehaviour
             verticalSpeed -= 10.0f*Time.deltaTime;
             Vector3 forward  = transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
   
-            // At 50 fps with speed 50, the velocity passed has a length of about 1.
-            if(characterController) characterController.SimpleMove(forward * Time.deltaTime * speed );  
+            // The velocity is speed units per second, scaled by the facing factor.
+            if(characterController) characterController.SimpleMove(direction * speed );  
             
             offset = transform.position - target.position;
             // Stops walking when in attack range or when the target gets past watchDistance.
@@ -260,6 +260,7 @@ public class Skeleton_Caster_Recall : MonoBehaviour
         Vector3 direction = (taget_bip01.transform.position - magic_position.transform.position).normalized;  //dir.
 
         yield return new WaitForSeconds(0.8f);
+        if(state==5) yield break;
         
         GameObject magic_object = (GameObject)Instantiate(magic, magic_position.transform.position, transform.rotation);
         

@@ -124,7 +124,7 @@ public class Skeleton_Zombie : MonoBehaviour{
 			float verticalSpeed = 0.0f;
 			verticalSpeed -= 10 * Time.deltaTime;
 			Vector3 forward = transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
-			if(characterController) characterController.SimpleMove(forward * Time.deltaTime*speed);
+			if(characterController) characterController.SimpleMove(direction * speed);
 			
 			Vector3 offset = transform.position - target.position;
 			if(offset.magnitude < attackDistance)  break;
@@ -154,6 +154,7 @@ public class Skeleton_Zombie : MonoBehaviour{
 		if(Random.value > 0.5f)  	animation.PlayQueued("spellcast-3",QueueMode.PlayNow);
 		else 						animation.PlayQueued("spellcast-4",QueueMode.PlayNow);
 		yield return new WaitForSeconds(0.8f);
+		if(state == 5) yield break;
 		
 		// Damage lands only if the player is still in range after the 0.8 s cast, so stepping away
 		// avoids it.

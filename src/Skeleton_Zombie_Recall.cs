@@ -191,7 +191,7 @@ public class Skeleton_Zombie_Recall : MonoBehaviour
 			Vector3 forward = transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
 			
 			if(characterController)
-				characterController.SimpleMove(forward * Time.deltaTime * speed);
+				characterController.SimpleMove(direction * speed);
 			
 			offset = transform.position - target.position;
 			if (offset.magnitude < attackDistance || offset.magnitude > watchDistance)
@@ -244,6 +244,7 @@ public class Skeleton_Zombie_Recall : MonoBehaviour
 		if(sound_attack)
 			audio.PlayOneShot(sound_attack);
 		yield return new WaitForSeconds(0.8f);
+		if (state == 5) yield break;
 		
 		// The distance is checked again after the 0.8 s wind-up, so damage lands only if the
 		// target is still in reach.

@@ -220,7 +220,7 @@ public class Skelleton_swordman_Recall : MonoBehaviour
 		    verticalSpeed -= 10 * Time.deltaTime;    
 			Vector3 forward =  transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
 			// Skipped while characterController is unset; it is assigned only in Main.
-			if(characterController) characterController.SimpleMove(forward * Time.deltaTime * speed);
+			if(characterController) characterController.SimpleMove(direction * speed);
 
 			
 			
@@ -280,6 +280,7 @@ public class Skelleton_swordman_Recall : MonoBehaviour
 		// 공격 후 다음 공격 모션 까지의 대기 시간 설정
 		if(value_ > 5) yield return new WaitForSeconds (0.8f) ;
 		else yield return new WaitForSeconds (2) ;
+		if(state == 5) yield break;
        
        	//타겟 - 유닛 간의 거리 측정
 		offset = transform.position - target.position;

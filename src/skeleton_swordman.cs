@@ -163,7 +163,7 @@ public class skeleton_swordman : MonoBehaviour {
 			Vector3 forward = transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
 			
 			if(characterController)
-				characterController.SimpleMove(forward * Time.deltaTime * speed);
+				characterController.SimpleMove(direction * speed);
 
 			Vector3 offset = transform.position - target.position;
 			
@@ -221,6 +221,7 @@ public class skeleton_swordman : MonoBehaviour {
 			yield return new WaitForSeconds(0.8f);
 		else
 			yield return new WaitForSeconds(2f); 
+		if(state == 5) yield break;
 		
 		offset = transform.position - target.position;
 		

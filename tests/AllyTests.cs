@@ -13,16 +13,16 @@ public class AllyTests : SceneTest
 	float Hurt => foe.GetComponent<Foe>().hurt;
 
 	/// <summary>The hero (the fallback target), an enemy out of reach, a dead one (no controller) and the
-	/// live one 1.3 ahead; the ally at the origin with the parts a scene wires.</summary>
+	/// live one 1.3 to the right; the ally at the origin facing ahead with the parts a scene wires.</summary>
 	T Ally<T>(params string[] attackClips) where T : MonoBehaviour
 	{
 		Make("Hero", "Armature", 0, 0, -3);
 		Make("Far", "enemy", 0, 0, 20).AddComponent<CharacterController>();
 		Make("Dead", "enemy", 0, 0, 0.5f);
-		foe = Make("Foe", "enemy", 0, 0, 1.3f);
+		foe = Make("Foe", "enemy", 1.3f);
 		foe.AddComponent<CharacterController>();
 		foe.AddComponent<Foe>();
-		Make("Bip01", "Untagged", 0, 1, 1.3f, foe.transform);
+		Make("Bip01", "Untagged", 1.3f, 1, 0, foe.transform);
 		ally = Make("Ally", "Monster_Recall");
 		ally.AddComponent<CharacterController>();
 		ally.AddComponent<AudioSource>();
@@ -48,23 +48,30 @@ public class AllyTests : SceneTest
 		return p;
 	}
 
-	/// <summary>Runs until the attack lands, then checks the ally walked to the live enemy and swung at it.</summary>
+	/// <summary>Runs until the attack lands, within 5 s, then checks the ally turned and walked to the live
+	/// enemy, never away, and swung at it.</summary>
 	void Attacks(MonoBehaviour a, Func landed)
 	{
-		for (int i = 0; i < 1000 && !landed(); i++) Host.Frame();
+		float farthest = 0;
+		for (int i = 0; i < 250 && !landed(); i++) { Host.Frame(); farthest = System.Math.Max(farthest, Vector3.Distance(ally.transform.position, foe.transform.position)); }
 		Assert.True(landed());
+		Assert.InRange(farthest, 1.3f, 1.301f);
 		Assert.Equal(foe.transform, Field<Transform>(a, "target"));
 		Assert.InRange(Vector3.Distance(ally.transform.position, foe.transform.position), 0, 0.8f);
 		Assert.Contains(attacks, ally.animation.IsPlaying);
 	}
 
-	/// <summary>The enemy dies: the ally turns to the hero. Then the hero's death kills it (as the hero sends
-	/// it): its controller goes at once, a death clip plays, it lies, sinks and is removed.</summary>
+	/// <summary>The enemy dies: the ally turns to the hero. It comes back: as the ally swings at it again the
+	/// hero's death kills the ally (as the hero sends it): its controller goes at once, a death clip plays,
+	/// the swing lands nothing, it lies, sinks and is removed.</summary>
 	void DiesAndGoes(MonoBehaviour a, float lies, float sinks)
 	{
 		Object.Destroy(foe.GetComponent<CharacterController>());
 		Host.Run(5);
 		Assert.Equal("Hero", Field<Transform>(a, "target").name);
+		foe.AddComponent<CharacterController>();
+		for (int i = 0; i < 500 && !attacks.Any(ally.animation.IsPlaying); i++) Host.Frame();
+		var (hurt, shots) = (Hurt, GameObject.FindGameObjectsWithTag("Shot").Length);
 		ally.SendMessage("ApplyDamage", 1000000);
 		Host.Frame();
 		Assert.Null(ally.GetComponent<CharacterController>());
@@ -76,6 +83,7 @@ public class AllyTests : SceneTest
 		Assert.True(ally && ally.transform.position.y < y - 0.1f * sinks + 0.05f);
 		Host.Run(0.3f);
 		Assert.False(ally);
+		Assert.Equal((hurt, shots), (Hurt, GameObject.FindGameObjectsWithTag("Shot").Length));
 		Assert.DoesNotContain(Host.Log, l => l.StartsWith("Error"));
 	}
 
@@ -99,7 +107,7 @@ public class AllyTests : SceneTest
 		a.arrow_position = Make("Bow", "Untagged", 0, 1, 0.2f, ally.transform).transform;
 		Attacks(a, () => GameObject.FindWithTag("Shot"));
 		var arrow = GameObject.FindWithTag("Shot");
-		Assert.True(arrow.rigidbody.velocity.z > 5);
+		Assert.True(arrow.rigidbody.velocity.x > 3);
 		arrow.SendMessage("OnTriggerEnter", ally.collider);
 		Host.Frame();
 		Assert.True(arrow);
@@ -119,7 +127,7 @@ public class AllyTests : SceneTest
 		a.magic_position = Make("Hand", "Untagged", 0, 1, 0.2f, ally.transform).transform;
 		Attacks(a, () => GameObject.FindWithTag("Shot"));
 		var magic = GameObject.FindWithTag("Shot");
-		Assert.True(magic.rigidbody.velocity.z > 5);
+		Assert.True(magic.rigidbody.velocity.x > 3);
 		magic.SendMessage("OnTriggerEnter", foe.collider);
 		Assert.Equal(70, Hurt);
 		DiesAndGoes(a, 2, 20);

@@ -240,7 +240,7 @@ public class DragonTests : SceneTest
 		Host.Run(3.5f);
 		Assert.False(d.Getdragon_ground());
 		Make("Down").AddComponent<DownStairMove>().SendMessage("OnTriggerEnter", d.collider);
-		Assert.Equal((1, 1), ((int) Host.LevelAsked, Pref("DOWNSTAIR")));
+		Assert.Equal((3, 1), ((int) Host.LevelAsked, Pref("DOWNSTAIR")));
 
 		Host.Reset();
 		Dragon(stair: 2);

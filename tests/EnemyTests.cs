@@ -16,7 +16,7 @@ public class EnemyTests : SceneTest
 
 	Hero hero;
 
-	/// <summary>A level 1 enemy (speed 50, event flag on) at the origin facing the hero's Armature 2 ahead.</summary>
+	/// <summary>A level 1 enemy (speed 5 a second, event flag on) at the origin facing the hero's Armature 2 ahead.</summary>
 	T Enemy<T>(GameObject g = null) where T : MonoBehaviour
 	{
 		hero = Make("FatHero", "Player").AddComponent<Hero>();
@@ -27,13 +27,14 @@ public class EnemyTests : SceneTest
 		var e = (T) g.AddComponent(typeof(T));
 		var item = Host.Prefab("Item");
 		item.AddComponent<Rigidbody>();
-		foreach (var (n, v) in new (string, object)[] { ("level", 1), ("speed", 50f), ("event_flag", true), ("particle_blow", Host.Prefab("Blow").AddComponent<ParticleEmitter>()),
+		foreach (var (n, v) in new (string, object)[] { ("level", 1), ("speed", 5f), ("event_flag", true), ("particle_blow", Host.Prefab("Blow").AddComponent<ParticleEmitter>()),
 			("body_center", g.transform), ("item_position", g.transform), ("texture_object", g), ("item", item) })
 			typeof(T).GetField(n)?.SetValue(e, v);
 		return e;
 	}
 
-	/// <summary>Start sets HP by level, a hit takes it down, the enemy walks into reach; then hits until dead.</summary>
+	/// <summary>Start sets HP by level, a hit takes it down, the enemy turns to the hero beside it and walks
+	/// into reach, never away; then hits until dead as its next swing starts.</summary>
 	static void Fight(MonoBehaviour e, float hp)
 	{
 		Host.Frame();
@@ -41,16 +42,26 @@ public class EnemyTests : SceneTest
 		Assert.Equal("skele-01", e.renderer.material.mainTexture.name);
 		e.SendMessage("ApplyDamage", 30f);
 		Assert.Equal(hp - 30, Field<float>(e, "hp"));
-		Host.Run(5);
-		Assert.InRange(e.transform.position.z, 1.1f, 1.3f);
+		Transform target = GameObject.Find("Armature").transform;
+		target.position = new Vector3(2, 0, 0);
+		float farthest = 0;
+		for (int i = 0; i < 250; i++) { Host.Frame(); farthest = System.Math.Max(farthest, Vector3.Distance(e.transform.position, target.position)); }
+		Assert.InRange(farthest, 2, 2.001f);
+		Assert.InRange(Vector3.Distance(e.transform.position, target.position), 0.5f, 0.8f);
+		// Its next swing starts when the clip it asks for (missing here) is logged.
+		int logged = Host.Log.Count;
+		for (int i = 0; i < 200 && !Host.Log.Skip(logged).Any(l => l.Contains("tack") || l.Contains("spellcast")); i++) Host.Frame();
 		for (int i = 0; i < 99 && Field<float>(e, "hp") > 0; i++) { e.SendMessage("ApplyDamage", 500f); Host.Frame(); }
 	}
 
+	/// <summary>Killed in its swing: the swing lands no hit and looses no shot.</summary>
 	void Dies(MonoBehaviour e, float lie, float sink)
 	{
 		Assert.Null(e.GetComponent<CharacterController>());
 		Assert.NotNull(GameObject.Find("Item"));
+		int hits = hero.hits.Count, shots = GameObject.FindGameObjectsWithTag("Shot").Length;
 		Host.Run(lie + 1);
+		Assert.Equal((hits, shots), (hero.hits.Count, GameObject.FindGameObjectsWithTag("Shot").Length));
 		Assert.True(e.transform.position.y < -0.05f);
 		Host.Run(sink);
 		Assert.False(e);
@@ -75,12 +86,13 @@ public class EnemyTests : SceneTest
 	{
 		var e = Enemy<Skeleton_Archer>();
 		var arrow = Host.Prefab("Arrow");
+		arrow.tag = "Shot";
 		arrow.AddComponent<Rigidbody>().useGravity = false;
 		e.arrow = arrow.AddComponent<Arrow>().gameObject;
 		e.arrow_position = e.transform;
 		Fight(e, 180);
 		var shot = GameObject.Find("Arrow");
-		Assert.True(shot.rigidbody.velocity.z > 5);
+		Assert.True(shot.rigidbody.velocity.x > 3);
 		shot.SendMessage("OnTriggerEnter", Make("Wall").AddComponent<BoxCollider>());
 		shot.SendMessage("OnTriggerEnter", hero.collider);
 		Assert.Equal(new[] { 40f }, hero.hits);
@@ -94,15 +106,17 @@ public class EnemyTests : SceneTest
 	{
 		var e = Enemy<Skeleton_Caster>();
 		var spell = Host.Prefab("Spell");
+		spell.tag = "Shot";
 		spell.AddComponent<Rigidbody>().useGravity = false;
 		e.magic = spell.AddComponent<Arrow>().gameObject;
 		e.magic_position = e.transform;
 		Fight(e, 180);
 		var shot = GameObject.Find("Spell");
-		Assert.True(shot.rigidbody.velocity.z > 5);
+		Assert.True(shot.rigidbody.velocity.x > 3);
 		shot.SendMessage("OnTriggerEnter", hero.collider);
 		Assert.Equal(new[] { 40f }, hero.hits);
 		Assert.Equal(1, hero.events);
+		Host.Frame();
 		Dies(e, 2, 19.1f);
 	}
 
@@ -134,7 +148,9 @@ public class EnemyTests : SceneTest
 		Fight(e, 140);
 		Assert.Equal(40f, hero.hits[0]);
 		Assert.Equal(1, hero.events);
+		int bitten = hero.hits.Count;
 		Host.Run(3);
+		Assert.Equal(bitten, hero.hits.Count);
 		Assert.NotNull(GameObject.Find("Item"));
 		Assert.True(e.transform.position.y < -0.2f);
 		Host.Run(20);
@@ -170,11 +186,13 @@ public class EnemyTests : SceneTest
 		bool[] shown = Enumerable.Range(0, 40).Select(i => { Host.Run(0.1f); return flame.emit; }).ToArray();
 		Assert.Equal(2, Fires());
 		Assert.True(shown.Contains(true) && shown.Contains(false));
-		e.watchDistance = 99;
-		hero.transform.position += new Vector3(0, 0, 50);
-		Host.Run(2);
-		e.transform.position += Vector3.up;
-		Host.Frame();
+		// Killed in the air 0.4 s into a bite (its reach widened so the fall keeps the hero in it): the bite deals nothing.
+		e.sound_dragon_attack = Host.Clip("bite");
+		e.attackDistance = 3;
+		for (int i = 0; i < 200 && Host.Played(e.audio).Last().name != "bite"; i++) Host.Frame();
+		int bitten = hero.hits.Count;
+		Host.Run(0.4f);
+		e.GetComponent<CharacterController>().Move(Vector3.up);
 		e.SendMessage("ApplyDamage", 100f);
 		Assert.True(e.animation.IsPlaying("death-ground-1"));
 		Assert.Equal(1, hero.events);
@@ -183,6 +201,7 @@ public class EnemyTests : SceneTest
 		Host.Run(1);
 		Assert.Equal(0, e.transform.position.y);
 		Assert.Null(e.GetComponent<CharacterController>());
+		Assert.Equal(bitten, hero.hits.Count);
 	}
 
 	[Fact]

@@ -176,8 +176,7 @@ public class SceneFlowTests : SceneTest
 		Assert.Equal("dragon-1", Tex(dragon));
 	}
 
-	// Runs a scene-change script on a fresh scene: fading a second before the load, loaded just after
-	// (Dragon_Intro_1_Next restarts the fade each frame the mouse is on it, so it fades slower).
+	// Runs a scene-change script on a fresh scene: fading a second before the load, loaded just after.
 	static object LoadsAfter<T>(string fadeTag, float seconds, System.Action<T> wire = null) where T : MonoBehaviour
 	{
 		Host.Reset();
@@ -199,7 +198,8 @@ public class SceneFlowTests : SceneTest
 		Assert.Equal("Butcher Of Hell_Main", LoadsAfter<ending>("Loading", 12));
 		Assert.Equal("Dragon_Main", LoadsAfter<Dragon_End_Next>("FadeInOut", 10));
 		Assert.Equal("Stage_2", LoadsAfter<Next_LoadLevel>("FadeInOut", 2, s => s.loadLevel = "Stage_2"));
-		Assert.Equal("Intro_2", LoadsAfter<Dragon_Intro_1_Next>("Loading", 5, s => { s.loadLevel = "Intro_2"; Host.Mouse(5, 5); }));
+		// The intro's button shows after 3 s; the mouse over it does nothing, a click on it fades and loads.
+		Assert.Equal("Intro_2", LoadsAfter<Dragon_Intro_1_Next>("Loading", 2, s => { s.loadLevel = "Intro_2"; Host.Mouse(5, 5); Host.Run(5); Host.Click(5, 5); }));
 	}
 
 	[Fact]

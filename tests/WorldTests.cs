@@ -187,8 +187,11 @@ public class WorldTests : SceneTest
 
 		var noise = Make("Noise", x: 1, y: 1, z: 1).AddComponent<NoiseMove>();
 		noise.moveSize = new Vector3(2, 4, 0);
-		Host.Run(0.1f);
-		Assert.Equal(new Vector3(2, 3, 1), noise.transform.localPosition);
+		Host.Frame();
+		Vector3 jitter = noise.transform.localPosition;
+		Host.Frame();
+		Assert.NotEqual(jitter, noise.transform.localPosition);
+		Assert.True(jitter.x >= 1 && jitter.x <= 3 && jitter.y >= 1 && jitter.y <= 5 && jitter.z == 1);
 
 		var wall = Make("Wall").AddComponent<Change_Material>();
 		wall.gameObject.AddComponent<MeshRenderer>();
