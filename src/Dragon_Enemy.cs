@@ -257,8 +257,9 @@ public class Dragon_Enemy : MonoBehaviour
                 verticalSpeed -= 100 * Time.deltaTime;
             }
 
-            // At speed 50 and 60 fps the forward step is about 0.83 units per frame.
-            Vector3 forward = transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
+            // At speed 50 and 60 fps the forward step is at most about 0.83 units per frame, less
+            // while the dragon still turns toward the target.
+            Vector3 forward = transform.TransformDirection(Vector3.forward) * move + new Vector3(0, verticalSpeed, 0);
             // apply gravity
             // this is method for using OnControllerColliderHit
             controller.Move(forward * Time.deltaTime * speed);
@@ -429,6 +430,8 @@ public class Dragon_Enemy : MonoBehaviour
             hp              = 0;
             state_loop      = false;
             death_flag      = true;
+            if (particle_fire)
+                particle_fire.gameObject.particleEmitter.emit = false;
             string tmp = null;
             // Random.Range with int arguments excludes the maximum, so this always gives
             // death-ground-1.

@@ -154,8 +154,8 @@ public class Monster_ZombieDog : MonoBehaviour{
             verticalSpeed -= 10 * Time.deltaTime;
 
             Vector3 moveDirection = transform.TransformDirection(Vector3.forward) + new Vector3(0, verticalSpeed, 0);
-            // characterController is assigned only in Main; until then the dog turns but does not
-            // move.
+            // characterController is assigned in Main and on respawn; while it is unset or removed
+            // the dog turns but does not move.
             if (characterController)
             {
 				  characterController.SimpleMove(direction * speed);
@@ -264,6 +264,7 @@ public class Monster_ZombieDog : MonoBehaviour{
 			hp = 0;
 			// Ends the action loop after its current step; each step also checks DIE.
 			state_loop = false;
+			Destroy(characterController);
 			// The upper bound is exclusive, so this picks death-01 or death-02.
 			string death_name = "death-0" + Random.Range (1, 3);
 			animation.CrossFade (death_name);
@@ -308,7 +309,7 @@ public class Monster_ZombieDog : MonoBehaviour{
 	}
 	
 	public void InitCharacterController(){
-		// Requires Main to have set characterController.
+		characterController = (CharacterController)gameObject.AddComponent(typeof(CharacterController));
 		characterController.height = 0.02f;
 		characterController.radius = 0.005f;
 		Vector3 center = characterController.center;

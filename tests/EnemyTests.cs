@@ -151,11 +151,13 @@ public class EnemyTests : SceneTest
 		int bitten = hero.hits.Count;
 		Host.Run(3);
 		Assert.Equal(bitten, hero.hits.Count);
+		Assert.Null(e.GetComponent<CharacterController>());
 		Assert.NotNull(GameObject.Find("Item"));
 		Assert.True(e.transform.position.y < -0.2f);
 		Host.Run(20);
 		Assert.Equal(140f, Field<float>(e, "hp"));
 		Assert.Equal(0, e.transform.position.y);
+		Assert.NotNull(e.GetComponent<CharacterController>());
 	}
 
 	[Fact]
@@ -171,6 +173,8 @@ public class EnemyTests : SceneTest
 		var flame = e.particle_fire = Make("Flame").AddComponent<ParticleEmitter>();
 		e.speed = 5;
 		e.damage = 25;
+		Transform target = GameObject.Find("Armature").transform;
+		target.position = new Vector3(2, 0, 0);
 		FatHeroController.key_flag = true;
 		Host.Frame();
 		e.SendMessage("SetDragon_Fly");
@@ -180,16 +184,17 @@ public class EnemyTests : SceneTest
 		Host.Run(2);
 		Assert.True(e.main_camera.camera.enabled && !e.sub_camera.camera.enabled && !FatHeroController.key_flag);
 		Assert.Equal(25f, hero.hits[0]);
-		Assert.InRange(e.transform.position.z, 1.1f, 1.3f);
+		Assert.InRange(Vector3.Distance(e.transform.position, target.position), 0.5f, 0.8f);
 		int Fires() => Host.Played(e.audio).Count(c => c.name == "fire");
 		Assert.Equal(1, Fires());
 		bool[] shown = Enumerable.Range(0, 40).Select(i => { Host.Run(0.1f); return flame.emit; }).ToArray();
 		Assert.Equal(2, Fires());
 		Assert.True(shown.Contains(true) && shown.Contains(false));
-		// Killed in the air 0.4 s into a bite (its reach widened so the fall keeps the hero in it): the bite deals nothing.
+		// Killed in the air 0.4 s into a bite, its fire on (its reach widened so the fall keeps the hero in it):
+		// the bite deals nothing and the fire goes out.
 		e.sound_dragon_attack = Host.Clip("bite");
 		e.attackDistance = 3;
-		for (int i = 0; i < 200 && Host.Played(e.audio).Last().name != "bite"; i++) Host.Frame();
+		for (int i = 0; i < 1000 && !(Host.Played(e.audio).Last().name == "bite" && flame.emit && Time.time < Field<float>(e, "fire_time") + 0.5f); i++) Host.Frame();
 		int bitten = hero.hits.Count;
 		Host.Run(0.4f);
 		e.GetComponent<CharacterController>().Move(Vector3.up);
@@ -202,6 +207,7 @@ public class EnemyTests : SceneTest
 		Assert.Equal(0, e.transform.position.y);
 		Assert.Null(e.GetComponent<CharacterController>());
 		Assert.Equal(bitten, hero.hits.Count);
+		Assert.False(flame.emit);
 	}
 
 	[Fact]
