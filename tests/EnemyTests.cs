@@ -33,6 +33,15 @@ public class EnemyTests : SceneTest
 		return e;
 	}
 
+	/// <summary>A projectile prefab as the archer and caster shoot it, tagged so Dies can count the shots.</summary>
+	static GameObject Shot(string name)
+	{
+		var p = Host.Prefab(name);
+		p.tag = "Shot";
+		p.AddComponent<Rigidbody>().useGravity = false;
+		return p.AddComponent<Arrow>().gameObject;
+	}
+
 	/// <summary>Start sets HP by level, a hit takes it down, the enemy turns to the hero beside it and walks
 	/// into reach, never away; then hits until dead as its next swing starts.</summary>
 	static void Fight(MonoBehaviour e, float hp)
@@ -85,10 +94,7 @@ public class EnemyTests : SceneTest
 	public void Archer_shoots_arrows_that_carry_its_damage_to_the_player()
 	{
 		var e = Enemy<Skeleton_Archer>();
-		var arrow = Host.Prefab("Arrow");
-		arrow.tag = "Shot";
-		arrow.AddComponent<Rigidbody>().useGravity = false;
-		e.arrow = arrow.AddComponent<Arrow>().gameObject;
+		e.arrow = Shot("Arrow");
 		e.arrow_position = e.transform;
 		Fight(e, 180);
 		var shot = GameObject.Find("Arrow");
@@ -105,10 +111,7 @@ public class EnemyTests : SceneTest
 	public void Caster_casts_spells_that_carry_its_damage_dies_and_sinks_for_its_respawn_time()
 	{
 		var e = Enemy<Skeleton_Caster>();
-		var spell = Host.Prefab("Spell");
-		spell.tag = "Shot";
-		spell.AddComponent<Rigidbody>().useGravity = false;
-		e.magic = spell.AddComponent<Arrow>().gameObject;
+		e.magic = Shot("Spell");
 		e.magic_position = e.transform;
 		Fight(e, 180);
 		var shot = GameObject.Find("Spell");
